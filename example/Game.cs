@@ -111,7 +111,6 @@ public static class Game
 
     static void Compose()
     {
-        // Prefabs
         GameObject pistol = Make("Pistol"), feedback = Engine.Prefab(Make("PickupFeedback"));
         WeaponController pistolGun = Gun<WeaponController>(pistol, WeaponShootType.Manual, 0.3f, 100f, 6, Make("PistolModel", pistol));
         Engine.Prefab(pistol);
@@ -146,7 +145,6 @@ public static class Game
             "xulRayPrefab", Engine.Prefab(Make("XulRay")), "xulRaySound", Add<AudioSource>(human), "xulSocket", Make("XulSocket", human),
             "xuluvPrefab", Engine.Prefab(boss), "deathAudio", new AudioClip { name = "DeathScream" });
 
-        // Scene 0
         GameObject menuCamera = Add<Camera>(Make("MenuCamera")).gameObject, start = Make("StartingPosition", null, 0, -5), menu = Make("Menu");
         MainMenu mainMenu = Add<MainMenu>(menu, "startingPosition", start, "playerPrefab", Engine.Prefab(player), "cam", menuCamera, "animator", Add<Animator>(menu));
         s_Buttons["start"] = (Make("StartButton", menu), mainMenu.StartGame);
@@ -158,7 +156,7 @@ public static class Game
 
         GameObject ui = Make("UI"), restart = Make("RestartButton", ui, active: false), exit = Make("ExitButton", ui, active: false);
         var innocents = Add<UIDontKillInnocents>(ui, "animator", Add<Animator>(ui), "text", Add<TextMeshProUGUI>(Make("WarningText", ui)),
-            "messages", new[] { "Don't kill innocents", "They were people too", "Xuluv hides in one of them" }, "storyText", Add<TextMeshProUGUI>(Make("StoryText", ui)),
+            "messages", new[] { "Don't kill innocents", "They were people too" }, "storyText", Add<TextMeshProUGUI>(Make("StoryText", ui)),
             "restartButton", restart, "exitButton", exit, "imgPain", Add<Image>(Make("PainImage", ui), "color", new Color(1, 0, 0, 0)));
         s_Buttons["restart"] = (restart, innocents.Restart);
         s_Buttons["exit"] = (exit, innocents.Exit);
