@@ -29,8 +29,8 @@ public class PlayerHub : MonoBehaviour
         }
         if (Input.GetKeyUp(KeyCode.Escape))
         {
-            Cursor.lockState = CursorLockMode.None;
-            Cursor.visible = true;
+            Cursor.lockState = CursorLockMode.Locked;
+            Cursor.visible = false;
             UIDontKillInnocents.instance.turnButtons(false);
         }
     }

@@ -37,8 +37,8 @@ public class JobTests
     [InlineData("click credits; click start; status", "Menu credits", "shown: Player(Clone)", "hidden: MenuCamera", "hidden: Menu", "SuspenseMusic plays", "health 100/100 at (0.0, 0.0, -5.0)")]
     [InlineData("click start; wait 80", "shown: BossBar", "Scream plays", "PainSound plays", "shown: MenuCamera", "ActionMusic stops",
         "shown: RestartButton", "hidden: Player(Clone)", "you don't exist anymore")]
-    [InlineData("click start; press escape; release escape; press escape; click restart; release escape; status; click start; press escape; click exit; release escape",
-        "shown: RestartButton", "shown: ExitButton", "hidden: RestartButton", "scene loaded", "health / at", "quit")]
+    [InlineData("click start; press escape; release escape; status; press escape; click restart; release escape; status; click start; press escape; click exit; release escape",
+        "shown: RestartButton", "shown: ExitButton", "hidden: RestartButton", "Locked, visible False", "scene loaded", "health / at", "quit")]
     [InlineData("click start; wait 0.02; move 6 -8; wait 0.04", "shown: Pistol(Clone)", "PickupFeedback(Clone)", "hidden: PistolPickup", "!PickupFeedback", "!PistolPickup")]
     [InlineData("click controls; press escape; release escape; press escape; release escape", "shown: ControlsPanel", "hidden: ControlsPanel", "!ControlsPanel")]
     public void Job(string commands, params string[] seen) => Play(commands, seen);
