@@ -8,7 +8,7 @@ public class DamageEffect : MonoBehaviour
     [SerializeField] Health health;
 
     Renderer[] renderers;
-    Coroutine trunOffRoutine;
+    Coroutine turnOffRoutine;
 
     void Start()
     {
@@ -36,11 +36,11 @@ public class DamageEffect : MonoBehaviour
         }
 
         // A new hit restarts the fade so two coroutines never blend the colour at once.
-        if (trunOffRoutine != null)
+        if (turnOffRoutine != null)
         {
-            StopCoroutine(trunOffRoutine);
+            StopCoroutine(turnOffRoutine);
         }
-        trunOffRoutine = StartCoroutine(turnOffDamageEffectGradually());
+        turnOffRoutine = StartCoroutine(turnOffDamageEffectGradually());
     }
 
     IEnumerator turnOffDamageEffectGradually()
