@@ -40,39 +40,32 @@ public class XuluvManager : MonoBehaviour
 
     void showStoryMessage(float volume)
     {
-        string s;
         if(volume > 0.1 && volume < 0.2)
         {
-            s = "Xuluv is coming to this city";
-            UIDontKillInnocents.instance.showScreenMessage(s);
+            UIDontKillInnocents.instance.showScreenMessage("Xuluv is coming to this city");
             return;
         }
         if (volume > 0.25 && volume < 0.35)
         {
-            s = "Xuluv needs a host";
-            UIDontKillInnocents.instance.showScreenMessage(s);
+            UIDontKillInnocents.instance.showScreenMessage("Xuluv needs a host");
             return;
         }
         if (volume > 0.4 && volume < 0.5)
         {
-            s = "Someone is going to give birth";
-            UIDontKillInnocents.instance.showScreenMessage(s);
+            UIDontKillInnocents.instance.showScreenMessage("Someone is going to give birth");
             return;
         }
         if (volume > 0.55 && volume < 0.65)
         {
-            s = "Trust no one...";
-            UIDontKillInnocents.instance.showScreenMessage(s);
+            UIDontKillInnocents.instance.showScreenMessage("Trust no one...");
             return;
         }
         if (volume > 0.97 && volume < 1)
         {
-            s = "It's here";
-            UIDontKillInnocents.instance.showScreenMessage(s);
+            UIDontKillInnocents.instance.showScreenMessage("It's here");
             return;
         }
-        s = " ";
-        UIDontKillInnocents.instance.showScreenMessage(s);
+        UIDontKillInnocents.instance.showScreenMessage(" ");
     }
 
     void callxuluv()
