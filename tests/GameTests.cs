@@ -5,11 +5,11 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-public class JobTests
+public class GameTests
 {
     readonly StringWriter m_Screen = new StringWriter();
 
-    public JobTests()
+    public GameTests()
     {
         UnityEngine.Random.InitState(7);
         Game.Load();
@@ -41,7 +41,7 @@ public class JobTests
         "shown: RestartButton", "shown: ExitButton", "hidden: RestartButton", "Locked, visible False", "scene loaded", "health / at", "quit")]
     [InlineData("click start; wait 0.02; move 6 -8; wait 0.04", "shown: Pistol(Clone)", "PickupFeedback(Clone)", "hidden: PistolPickup", "!PickupFeedback", "!PistolPickup")]
     [InlineData("click controls; press escape; release escape; press escape; release escape", "shown: ControlsPanel", "hidden: ControlsPanel", "!ControlsPanel")]
-    public void Job(string commands, params string[] seen) => Play(commands, seen);
+    public void Played(string commands, params string[] seen) => Play(commands, seen);
 
     [Fact]
     public void HumansWalkTurnBackAndTheNearestBecomesTheBossUnharmed()
